@@ -13,8 +13,8 @@ namespace eBuzzBL.Tests
     {
         public const string Admin = "eBuzzAdmin";
 
-        /// <summary>Runs SQL of the test's own, with the values as @p0, @p1 and so on.</summary>
-        public static void Run(string strSql, params object[] values)
+        /// <summary>Runs SQL of the test's own, with the values as @p0, @p1 and so on; gives the first value back.</summary>
+        public static object Run(string strSql, params object[] values)
         {
             using (MySqlConnection connection = new MySqlConnection(ConfigurationManager.ConnectionStrings[Admin].ConnectionString))
             {
@@ -24,7 +24,7 @@ namespace eBuzzBL.Tests
                 {
                     command.Parameters.AddWithValue("@p" + i, values[i]);
                 }
-                command.ExecuteNonQuery();
+                return command.ExecuteScalar();
             }
         }
 

@@ -146,6 +146,90 @@ CREATE TABLE tbl_VendorMaster (nVendorId INT PRIMARY KEY, sVendorName VARCHAR(10
 CREATE TABLE tbl_MsgCatSMSVendorMapping (sMsgCatCode VARCHAR(20) PRIMARY KEY, sSMSVendor VARCHAR(100));
 CREATE TABLE tbl_MarketTiming (nMarketSegmentId BIGINT PRIMARY KEY, dtWeekdayTime DATETIME, dtSaturdayTime DATETIME);
 
+CREATE TABLE tbl_MessageScheduler (
+  nSchedulerId INT AUTO_INCREMENT PRIMARY KEY,
+  sSchedulerName VARCHAR(100),
+  nSchedulerStatus INT,
+  nSchedulerFrequency INT,
+  dtStartDateTime DATETIME,
+  dtEndDateTime DATETIME,
+  sSMSVendor VARCHAR(100),
+  nMode INT,
+  nUserStatusId INT,
+  sSubject VARCHAR(200),
+  sMessage TEXT,
+  sContinuousDayTime VARCHAR(200),
+  sModifiedBy VARCHAR(50),
+  bActive BOOLEAN,
+  nOnlineMsgMode INT,
+  nMessageType INT,
+  nReportId INT
+);
+
+-- A scheduler's channels, message categories, user categories and users (sMapType CHANNEL,
+-- MSGCAT, USERCAT, USER).
+CREATE TABLE tbl_MessageSchedulerMapping (nSchedulerId INT, sMapType VARCHAR(10), sValue VARCHAR(50));
+
+CREATE TABLE tbl_ScheduleFrequency (nFrequencyId INT PRIMARY KEY, sFrequency VARCHAR(50));
+CREATE TABLE tbl_Users (sUserId VARCHAR(50) PRIMARY KEY, sUserName VARCHAR(100), sGroupId VARCHAR(50), sEmail VARCHAR(200), sMobile VARCHAR(20));
+
+CREATE TABLE tbl_TPACodeMapping (
+  sSegmentName VARCHAR(50),
+  nMarketSegmentId INT,
+  sSymbol VARCHAR(50),
+  nInternalCode INT,
+  sVendor VARCHAR(50),
+  sVendorCode VARCHAR(50),
+  nStatus INT,
+  PRIMARY KEY (nMarketSegmentId, nInternalCode, sVendor)
+);
+
+CREATE TABLE tbl_RecoId (nId INT AUTO_INCREMENT PRIMARY KEY, sMasterId VARCHAR(50), sRecoId VARCHAR(60));
+
+CREATE TABLE tbl_Recommendation (
+  sRecoId VARCHAR(60) PRIMARY KEY,
+  sMasterId VARCHAR(50),
+  nMsgCatId INT,
+  nMktSegId INT,
+  nToken INT,
+  sSymbol VARCHAR(50),
+  sSource VARCHAR(50),
+  sMappingId VARCHAR(50),
+  sStatus VARCHAR(20),
+  sRecoTag VARCHAR(50),
+  bPremium BOOLEAN,
+  sRecoText TEXT,
+  dtRecoDate DATETIME
+);
+
+CREATE TABLE tbl_ScripMaster (sSymbol VARCHAR(50), sISIN VARCHAR(20), sScripName VARCHAR(200), nMarketSegmentId INT);
+CREATE TABLE tbl_NewsGroup (nGroupId INT PRIMARY KEY, sGroupName VARCHAR(100));
+
+CREATE TABLE tbl_ReportMaster (
+  nReportId INT AUTO_INCREMENT PRIMARY KEY,
+  sReportName VARCHAR(100),
+  nOperationTypeId INT,
+  nReportFor INT,
+  nStatus INT,
+  sMessage TEXT,
+  nDataForLastHrs INT,
+  sModifiedBy VARCHAR(50)
+);
+
+CREATE TABLE tbl_OperationTypeMaster (nOperationTypeId INT PRIMARY KEY, sOperationType VARCHAR(50));
+CREATE TABLE tbl_SquareOffConfig (nConfigId INT PRIMARY KEY, sSquareOffReal VARCHAR(20), sSquareOffInterval VARCHAR(20));
+CREATE TABLE tbl_FCMTopicMaster (sNodePath VARCHAR(200) PRIMARY KEY, sXMLContent TEXT, nSyncedFlag INT);
+
+CREATE TABLE tbl_FCMTopics (
+  nTopicNo INT AUTO_INCREMENT PRIMARY KEY,
+  sTopicName VARCHAR(100),
+  sDispName VARCHAR(100),
+  nCompulsionFlag INT,
+  nDisplayFlag INT,
+  nDefSubscriptionFlag INT,
+  nSyncedFlag INT
+);
+
 DELIMITER //
 
 CREATE PROCEDURE stp_MUViewMasterChannel(p_nChannelId INT, p_nActiveOnly INT)
@@ -609,6 +693,215 @@ END//
 CREATE PROCEDURE stp_MUUpdateMarketTiming(p_nMarketSegmentId BIGINT, p_sWeekdayTime VARCHAR(30), p_sSaturdayTime VARCHAR(30))
 BEGIN
   REPLACE INTO tbl_MarketTiming (nMarketSegmentId, dtWeekdayTime, dtSaturdayTime) VALUES (p_nMarketSegmentId, p_sWeekdayTime, p_sSaturdayTime);
+  SELECT 0;
+END//
+
+CREATE PROCEDURE stp_MUGetMessageSchedulerMaster(p_sSchedulerName VARCHAR(100), p_nSchedulerStatus INT, p_nSchedulerMode INT,
+  p_nSchedulerFrequency INT, p_sSchedulerChannels TEXT)
+BEGIN
+  SELECT * FROM tbl_MessageScheduler s
+  WHERE sSchedulerName LIKE CONCAT('%', p_sSchedulerName, '%') AND (p_nSchedulerStatus = 0 OR nSchedulerStatus = p_nSchedulerStatus)
+    AND (p_nSchedulerMode = 0 OR nMode = p_nSchedulerMode) AND (p_nSchedulerFrequency = 0 OR nSchedulerFrequency = p_nSchedulerFrequency)
+    AND (p_sSchedulerChannels = '' OR EXISTS (SELECT 1 FROM tbl_MessageSchedulerMapping m
+      WHERE m.nSchedulerId = s.nSchedulerId AND m.sMapType = 'CHANNEL' AND FIND_IN_SET(m.sValue, p_sSchedulerChannels)))
+  ORDER BY nSchedulerId;
+END//
+
+CREATE PROCEDURE stp_MUGetScheduleFrequencyMaster()
+BEGIN
+  SELECT nFrequencyId, sFrequency FROM tbl_ScheduleFrequency ORDER BY nFrequencyId;
+END//
+
+-- The scheduler, then its mappings.
+CREATE PROCEDURE stp_MUGetMessageSchedulerDetails(p_nSchedulerId INT)
+BEGIN
+  SELECT * FROM tbl_MessageScheduler WHERE nSchedulerId = p_nSchedulerId;
+  SELECT sMapType, sValue FROM tbl_MessageSchedulerMapping WHERE nSchedulerId = p_nSchedulerId ORDER BY sMapType, sValue;
+END//
+
+-- 1 when the scheduler was there and is deleted.
+CREATE PROCEDURE stp_MUDeleteMessageSchedulerDetails(p_nSchedulerId INT)
+BEGIN
+  DELETE FROM tbl_MessageSchedulerMapping WHERE nSchedulerId = p_nSchedulerId;
+  DELETE FROM tbl_MessageScheduler WHERE nSchedulerId = p_nSchedulerId;
+  SELECT ROW_COUNT();
+END//
+
+-- p_sAddEdit ADD adds a scheduler, any other value edits p_nSchedulerId; the comma-separated
+-- channels, message categories, user categories and users replace its earlier mappings.
+CREATE PROCEDURE stp_MUInsertUpdateMessageSchedulerDetails(p_sAddEdit VARCHAR(10), p_nSchedulerId INT, p_sSchedulerName VARCHAR(100),
+  p_nSchedulerStatus INT, p_nSchedulerFrequency INT, p_dtStartDateTime DATETIME, p_dtEndDateTime DATETIME, p_sSelectedChannels TEXT,
+  p_sSMSVendor VARCHAR(100), p_nMode INT, p_nUserStatusId INT, p_sSubject VARCHAR(200), p_sMessage TEXT, p_sContinuousDayTime VARCHAR(200),
+  p_sMsgCatMapped TEXT, p_sUserCatMapped TEXT, p_sUserMapped TEXT, p_sModifiedBy VARCHAR(50), p_bActive BOOLEAN,
+  p_nOnlineMsgMode INT, p_nMessageType INT, p_nReportId INT)
+BEGIN
+  IF p_sAddEdit = 'ADD' THEN
+    INSERT INTO tbl_MessageScheduler (sSchedulerName, nSchedulerStatus, nSchedulerFrequency, dtStartDateTime, dtEndDateTime, sSMSVendor,
+      nMode, nUserStatusId, sSubject, sMessage, sContinuousDayTime, sModifiedBy, bActive, nOnlineMsgMode, nMessageType, nReportId)
+    VALUES (p_sSchedulerName, p_nSchedulerStatus, p_nSchedulerFrequency, p_dtStartDateTime, p_dtEndDateTime, p_sSMSVendor,
+      p_nMode, p_nUserStatusId, p_sSubject, p_sMessage, p_sContinuousDayTime, p_sModifiedBy, p_bActive, p_nOnlineMsgMode, p_nMessageType, p_nReportId);
+    SET p_nSchedulerId = LAST_INSERT_ID();
+  ELSE
+    UPDATE tbl_MessageScheduler SET sSchedulerName = p_sSchedulerName, nSchedulerStatus = p_nSchedulerStatus,
+      nSchedulerFrequency = p_nSchedulerFrequency, dtStartDateTime = p_dtStartDateTime, dtEndDateTime = p_dtEndDateTime,
+      sSMSVendor = p_sSMSVendor, nMode = p_nMode, nUserStatusId = p_nUserStatusId, sSubject = p_sSubject, sMessage = p_sMessage,
+      sContinuousDayTime = p_sContinuousDayTime, sModifiedBy = p_sModifiedBy, bActive = p_bActive, nOnlineMsgMode = p_nOnlineMsgMode,
+      nMessageType = p_nMessageType, nReportId = p_nReportId
+    WHERE nSchedulerId = p_nSchedulerId;
+  END IF;
+  DELETE FROM tbl_MessageSchedulerMapping WHERE nSchedulerId = p_nSchedulerId;
+  INSERT INTO tbl_MessageSchedulerMapping (nSchedulerId, sMapType, sValue)
+  SELECT p_nSchedulerId, 'CHANNEL', j.v FROM JSON_TABLE(CONCAT('["', REPLACE(p_sSelectedChannels, ',', '","'), '"]'), '$[*]' COLUMNS (v VARCHAR(50) PATH '$')) j WHERE j.v <> ''
+  UNION ALL SELECT p_nSchedulerId, 'MSGCAT', j.v FROM JSON_TABLE(CONCAT('["', REPLACE(p_sMsgCatMapped, ',', '","'), '"]'), '$[*]' COLUMNS (v VARCHAR(50) PATH '$')) j WHERE j.v <> ''
+  UNION ALL SELECT p_nSchedulerId, 'USERCAT', j.v FROM JSON_TABLE(CONCAT('["', REPLACE(p_sUserCatMapped, ',', '","'), '"]'), '$[*]' COLUMNS (v VARCHAR(50) PATH '$')) j WHERE j.v <> ''
+  UNION ALL SELECT p_nSchedulerId, 'USER', j.v FROM JSON_TABLE(CONCAT('["', REPLACE(p_sUserMapped, ',', '","'), '"]'), '$[*]' COLUMNS (v VARCHAR(50) PATH '$')) j WHERE j.v <> '';
+  SELECT 1;
+END//
+
+-- 1 when no scheduler has the name.
+CREATE PROCEDURE stp_MUCheckScheduleNameAvailability(p_sSchedulerName VARCHAR(100))
+BEGIN
+  SELECT NOT EXISTS (SELECT 1 FROM tbl_MessageScheduler WHERE sSchedulerName = p_sSchedulerName);
+END//
+
+CREATE PROCEDURE stp_MUGetSchedulerUserDetails(p_sSelectedUsers TEXT)
+BEGIN
+  SELECT * FROM tbl_Users WHERE FIND_IN_SET(sUserId, p_sSelectedUsers) ORDER BY sUserId;
+END//
+
+-- The vendor's codes in the cash and derivative segments; p_nMappingStatus 0 all, 1 with a
+-- vendor code, 2 without; p_sSymbol a symbol prefix.
+CREATE PROCEDURE stp_MUGetTPACodeMapping(p_nMapMarketSegmentId INT, p_nMapDervMktSegmentId INT, p_sVendor VARCHAR(50),
+  p_nMappingStatus INT, p_nStatus INT, p_sSymbol VARCHAR(50))
+BEGIN
+  SELECT * FROM tbl_TPACodeMapping
+  WHERE (p_nMapMarketSegmentId = 0 OR nMarketSegmentId IN (p_nMapMarketSegmentId, p_nMapDervMktSegmentId)) AND sVendor = p_sVendor
+    AND (p_nMappingStatus = 0 OR (sVendorCode <> '') = (p_nMappingStatus = 1)) AND (p_nStatus = 0 OR nStatus = p_nStatus)
+    AND sSymbol LIKE CONCAT(p_sSymbol, '%')
+  ORDER BY nMarketSegmentId, sSymbol;
+END//
+
+CREATE PROCEDURE stp_MUInsertUpdateTPACodeMapping(p_sSegmentName VARCHAR(50), p_nMarketSegmentId INT, p_sSymbol VARCHAR(50),
+  p_nInternalCode INT, p_sVendor VARCHAR(50), p_sVendorCode VARCHAR(50), p_nStatus INT)
+BEGIN
+  REPLACE INTO tbl_TPACodeMapping (sSegmentName, nMarketSegmentId, sSymbol, nInternalCode, sVendor, sVendorCode, nStatus)
+  VALUES (p_sSegmentName, p_nMarketSegmentId, p_sSymbol, p_nInternalCode, p_sVendor, p_sVendorCode, p_nStatus);
+END//
+
+-- A new recommendation id without a master id ("17"), else the next one under it ("17-1", "17-2").
+CREATE PROCEDURE stp_GetNextRecommendation(p_sMasterId VARCHAR(50))
+BEGIN
+  IF p_sMasterId IS NULL THEN
+    INSERT INTO tbl_RecoId (sMasterId) VALUES (NULL);
+    UPDATE tbl_RecoId SET sRecoId = nId WHERE nId = LAST_INSERT_ID();
+  ELSE
+    INSERT INTO tbl_RecoId (sMasterId, sRecoId)
+    SELECT p_sMasterId, CONCAT(p_sMasterId, '-', COUNT(*) + 1) FROM tbl_RecoId WHERE sMasterId = p_sMasterId;
+  END IF;
+  SELECT sRecoId FROM tbl_RecoId WHERE nId = LAST_INSERT_ID();
+END//
+
+-- p_sDateFlag 1 keeps the recommendations of the days from p_sFromDate to p_sToDate.
+CREATE PROCEDURE stp_MUGetRecoTracker(p_nMsgCatId INT, p_nMktSegId INT, p_nToken INT, p_sDateFlag VARCHAR(10), p_sFromDate VARCHAR(30),
+  p_sToDate VARCHAR(30), p_sSource VARCHAR(50), p_sMappingId VARCHAR(50), p_sStatus VARCHAR(20), p_sRecoTag VARCHAR(50))
+BEGIN
+  SELECT * FROM tbl_Recommendation
+  WHERE (p_nMsgCatId = 0 OR nMsgCatId = p_nMsgCatId) AND (p_nMktSegId = 0 OR nMktSegId = p_nMktSegId) AND (p_nToken = 0 OR nToken = p_nToken)
+    AND (p_sDateFlag <> '1' OR DATE(dtRecoDate) BETWEEN p_sFromDate AND p_sToDate) AND (p_sSource = '' OR sSource = p_sSource)
+    AND (p_sMappingId = '' OR sMappingId = p_sMappingId) AND (p_sStatus = '' OR sStatus = p_sStatus) AND (p_sRecoTag = '' OR sRecoTag = p_sRecoTag)
+  ORDER BY dtRecoDate, sRecoId;
+END//
+
+-- For each master id of the comma-separated list, the count and last date of its
+-- recommendations of status p_sFilteredBy (all when empty).
+CREATE PROCEDURE stp_MUGetRecommendationSummary(p_sMasterRecoIds TEXT, p_sFilteredBy VARCHAR(20))
+BEGIN
+  SELECT sMasterId, COUNT(*) AS nRecoCount, MAX(dtRecoDate) AS dtLastRecoDate FROM tbl_Recommendation
+  WHERE FIND_IN_SET(sMasterId, p_sMasterRecoIds) AND (p_sFilteredBy = '' OR sStatus = p_sFilteredBy)
+  GROUP BY sMasterId ORDER BY sMasterId;
+END//
+
+CREATE PROCEDURE stp_MUGetRecommendationDetails(p_sMasterRecoIds TEXT)
+BEGIN
+  SELECT * FROM tbl_Recommendation WHERE FIND_IN_SET(sMasterId, p_sMasterRecoIds) ORDER BY sMasterId, sRecoId;
+END//
+
+CREATE PROCEDURE stp_MUISINLookUp(p_sSymbol VARCHAR(50))
+BEGIN
+  SELECT sSymbol, sISIN, sScripName, nMarketSegmentId FROM tbl_ScripMaster WHERE sSymbol LIKE CONCAT(p_sSymbol, '%') ORDER BY sSymbol;
+END//
+
+CREATE PROCEDURE stp_MUGetNewsGroup()
+BEGIN
+  SELECT nGroupId, sGroupName FROM tbl_NewsGroup ORDER BY nGroupId;
+END//
+
+-- p_nStatus -1 gives every status.
+CREATE PROCEDURE stp_MUGetReportMaster(p_nReportId INT, p_nStatus INT)
+BEGIN
+  SELECT * FROM tbl_ReportMaster
+  WHERE (p_nReportId = 0 OR nReportId = p_nReportId) AND (p_nStatus = -1 OR nStatus = p_nStatus)
+  ORDER BY nReportId;
+END//
+
+CREATE PROCEDURE stp_MUSaveReportMaster(p_nReportId INT, p_sReportName VARCHAR(100), p_nOperationTypeId INT, p_nReportFor INT,
+  p_nStatus INT, p_sMessage TEXT, p_nDataForLastHrs INT, p_sModifiedBy VARCHAR(50))
+BEGIN
+  IF p_nReportId = 0 THEN
+    INSERT INTO tbl_ReportMaster (sReportName, nOperationTypeId, nReportFor, nStatus, sMessage, nDataForLastHrs, sModifiedBy)
+    VALUES (p_sReportName, p_nOperationTypeId, p_nReportFor, p_nStatus, p_sMessage, p_nDataForLastHrs, p_sModifiedBy);
+  ELSE
+    UPDATE tbl_ReportMaster SET sReportName = p_sReportName, nOperationTypeId = p_nOperationTypeId, nReportFor = p_nReportFor,
+      nStatus = p_nStatus, sMessage = p_sMessage, nDataForLastHrs = p_nDataForLastHrs, sModifiedBy = p_sModifiedBy
+    WHERE nReportId = p_nReportId;
+  END IF;
+END//
+
+CREATE PROCEDURE stp_MUGetOperationTypeMaster()
+BEGIN
+  SELECT nOperationTypeId, sOperationType FROM tbl_OperationTypeMaster ORDER BY nOperationTypeId;
+END//
+
+CREATE PROCEDURE stp_MUUpdateSquareOffConfig(p_sSquareOffReal VARCHAR(20), p_sSquareOffInterval VARCHAR(20))
+BEGIN
+  REPLACE INTO tbl_SquareOffConfig (nConfigId, sSquareOffReal, sSquareOffInterval) VALUES (1, p_sSquareOffReal, p_sSquareOffInterval);
+  SELECT 0;
+END//
+
+CREATE PROCEDURE stp_MUGetSquareOffConfig()
+BEGIN
+  SELECT sSquareOffReal, sSquareOffInterval FROM tbl_SquareOffConfig;
+END//
+
+CREATE PROCEDURE stp_WAGetFCMTopicsMaster(p_nSyncedFlag INT)
+BEGIN
+  SELECT sNodePath, sXMLContent FROM tbl_FCMTopicMaster WHERE nSyncedFlag = p_nSyncedFlag ORDER BY sNodePath;
+END//
+
+CREATE PROCEDURE stp_WASaveFCMTopicMaster(p_sNodePath VARCHAR(200), p_sXMLContent TEXT, p_nSyncedFlag INT)
+BEGIN
+  REPLACE INTO tbl_FCMTopicMaster (sNodePath, sXMLContent, nSyncedFlag) VALUES (p_sNodePath, p_sXMLContent, p_nSyncedFlag);
+  SELECT sNodePath, sXMLContent FROM tbl_FCMTopicMaster WHERE sNodePath = p_sNodePath;
+END//
+
+CREATE PROCEDURE stp_WAAddFCMTopic(p_sTopicName VARCHAR(100), p_sDispName VARCHAR(100), p_nCompulsionFlag INT, p_nDisplayFlag INT,
+  p_nDefSubscriptionFlag INT, p_nSyncedFlag INT)
+BEGIN
+  INSERT INTO tbl_FCMTopics (sTopicName, sDispName, nCompulsionFlag, nDisplayFlag, nDefSubscriptionFlag, nSyncedFlag)
+  VALUES (p_sTopicName, p_sDispName, p_nCompulsionFlag, p_nDisplayFlag, p_nDefSubscriptionFlag, p_nSyncedFlag);
+  SELECT * FROM tbl_FCMTopics WHERE nTopicNo = LAST_INSERT_ID();
+END//
+
+-- The topic master's nodes, then the topics.
+CREATE PROCEDURE stp_WAGetFCMTopics()
+BEGIN
+  SELECT sNodePath AS sTopicName, sXMLContent FROM tbl_FCMTopicMaster ORDER BY sNodePath;
+  SELECT * FROM tbl_FCMTopics ORDER BY nTopicNo;
+END//
+
+CREATE PROCEDURE stp_WARemoveFCMTopic(p_nTopicNo INT)
+BEGIN
+  DELETE FROM tbl_FCMTopics WHERE nTopicNo = p_nTopicNo;
   SELECT 0;
 END//
 

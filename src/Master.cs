@@ -1529,7 +1529,7 @@ namespace eBuzzBL
             {
                 // The bulk copy opens its own connection from this connection string. It always
                 // writes to the web admin database, whichever connection other callers use.
-                System.Data.SqlClient.SqlBulkCopy copy = new System.Data.SqlClient.SqlBulkCopy(GenericConfigManager.WEBADMIN_CONN_STRING);
+                System.Data.SqlClient.SqlBulkCopy copy = new System.Data.SqlClient.SqlBulkCopy(System.Configuration.ConfigurationManager.ConnectionStrings[GenericConfigManager.WEBADMIN_CONN_STRING].ConnectionString);
                 copy.DestinationTableName = "dbo.tbl_FCMMessages";
                 // Each source column at ordinal i goes to destination ordinal i + 1, so
                 // destination column 0 is never written. The source table must hold at least 11

@@ -9,7 +9,8 @@ namespace eBuzzBL
     /// <summary>
     /// Static data-access methods, each running one stored procedure. Readers log exceptions and
     /// return null, or an empty value for scalars. Update and delete methods return the procedure's
-    /// scalar, and 1 on exception. Methods returning GenericResponse log and rethrow.
+    /// scalar, and 1 on exception. Methods returning GenericResponse, and CreateRecoId, log and
+    /// rethrow.
     /// </summary>
     public static class Master
     {
@@ -100,11 +101,11 @@ namespace eBuzzBL
             catch (Exception err)
             {
                 ErrorLog.WriteLog("Master.cs", "GetRecoMessageCategory", GenericConfigManager.EXCEPTION_STACKTRACE_STATUS, err);
+                throw;
             }
 
-            // This line sits outside the try block. If the query failed, the table is still null
-            // and a NullReferenceException follows the logged error. A table with no rows gives an
-            // IndexOutOfRangeException. A DBNull id converts to an empty string.
+            // A failed query is logged and rethrown above, so the table is set here. A table with
+            // no rows gives an IndexOutOfRangeException. A DBNull id converts to an empty string.
             return Convert.ToString(eBuzzRecoId.Rows[0][0]);
         }
 
@@ -1528,8 +1529,9 @@ namespace eBuzzBL
             try
             {
                 // The bulk copy opens its own connection from this connection string. It always
-                // writes to the web admin database, whichever connection other callers use.
-                System.Data.SqlClient.SqlBulkCopy copy = new System.Data.SqlClient.SqlBulkCopy(System.Configuration.ConfigurationManager.ConnectionStrings[GenericConfigManager.WEBADMIN_CONN_STRING].ConnectionString);
+                // writes to the web admin database, whichever connection other callers use. It is
+                // disposed when the try block ends, also when the write throws.
+                using System.Data.SqlClient.SqlBulkCopy copy = new System.Data.SqlClient.SqlBulkCopy(System.Configuration.ConfigurationManager.ConnectionStrings[GenericConfigManager.WEBADMIN_CONN_STRING].ConnectionString);
                 copy.DestinationTableName = "dbo.tbl_FCMMessages";
                 // Each source column at ordinal i goes to destination ordinal i + 1, so
                 // destination column 0 is never written. The source table must hold at least 11

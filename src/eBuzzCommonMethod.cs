@@ -15,12 +15,12 @@ namespace eBuzzBL
             try
             {
                 // The key must be followed by '>' in the string, so "ID" matches "ID>5^..." and
-                // not "IDX>5". The search is culture-sensitive and also matches inside a longer
-                // key, so "ID>" is found in "UID>7".
+                // not "IDX>5". It must also start the string or follow a '^', so "ID>" is not
+                // found inside "UID>7"; a '^' put before the string keeps the positions the same.
                 strKeyName += ">";
                 // A null parameter string throws here; a key that is not found gives an empty
                 // result.
-                int iStartPos = strGatewayParam.IndexOf(strKeyName);
+                int iStartPos = strGatewayParam.Insert(0, "^").IndexOf("^" + strKeyName);
                 if (iStartPos != -1)
                 {
                     // The value starts just after "key>". For "A>1^B>2" and key "B" the result is
@@ -64,12 +64,12 @@ namespace eBuzzBL
             {
                 foreach (string sChannel in AdminConfigManager.EBUZZ_ALLOWED_CHANNEL.Split(','))
                 {
-                    lstAllowedChannel.Add(sChannel);
+                    lstAllowedChannel.Add(sChannel.Trim());
                 }
             }
 
-            // Matching is exact and case-sensitive, and Split(',') keeps spaces, so "SMS, EMAIL"
-            // allows "SMS" and " EMAIL", which never matches "EMAIL".
+            // Matching is exact and case-sensitive; each entry is trimmed, so "SMS, EMAIL" allows
+            // "SMS" and "EMAIL".
             bool bSMS = lstAllowedChannel.Contains("SMS");
             bool bEmail = lstAllowedChannel.Contains("EMAIL");
             bool bOnline = lstAllowedChannel.Contains("ONLINE");
@@ -146,8 +146,7 @@ namespace eBuzzBL
 
             string channelNames = strbld.ToString();
 
-            // When no name survives the list is empty, the filter is skipped and the table comes
-            // back unfiltered with all of its rows.
+            // When no name survives the list is empty and an empty copy of the table comes back.
             if (channelNames.Trim().Length > 0)
             {
                 DataView view = dtChannelMaster.DefaultView;
@@ -157,6 +156,10 @@ namespace eBuzzBL
                 // ToTable copies only the rows the view shows, so the caller gets a new table; the
                 // RowFilter stays set on the DefaultView of the table that was passed in.
                 dtChannelMaster = view.ToTable();
+            }
+            else
+            {
+                dtChannelMaster = dtChannelMaster.Clone();
             }
             return dtChannelMaster;
         }
@@ -247,6 +250,10 @@ namespace eBuzzBL
                 view.RowFilter = "sMsgCatCode in (" + categoryNames + ")";
                 dtMessageCategoryMaster = view.ToTable();
             }
+            else
+            {
+                dtMessageCategoryMaster = dtMessageCategoryMaster.Clone();
+            }
             return dtMessageCategoryMaster;
         }
 
@@ -262,7 +269,7 @@ namespace eBuzzBL
             {
                 foreach (string sChannel in AdminConfigManager.EBUZZ_ALLOWED_CHANNEL.Split(','))
                 {
-                    lstStatusFilter.Add(sChannel);
+                    lstStatusFilter.Add(sChannel.Trim());
                 }
             }
 

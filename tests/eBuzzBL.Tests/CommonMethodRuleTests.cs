@@ -21,6 +21,7 @@ namespace eBuzzBL.Tests
         [InlineData("URL>http://sms^USER>ebuzz^PWD>secret", "USER", "ebuzz")]
         [InlineData("URL>http://sms^USER>ebuzz^PWD>secret", "PWD", "secret")]
         [InlineData("URL>http://sms^USER>ebuzz", "SENDER", "")]
+        [InlineData("UID>7^ID>5", "ID", "5")]
         public void GatewayParamValueIsTheTextAfterTheKeyUpToTheNextCaret(string strParams, string strKey, string strExpected)
         {
             Assert.Equal(strExpected, eBuzzCommonMethod.GetGatewayParamValue(strParams, strKey));
@@ -30,7 +31,7 @@ namespace eBuzzBL.Tests
         public void ChannelFilterDropsNamedChannelsOutsideTheAllowedListAndSwitchedOffRealtimeChannels()
         {
             DataTable dtChannels = Table("sChannelName", "SMS", "EMAIL", "ONLINE", "BROADCAST", "NOTIFICATION", "FAX", "DBORDREAL", "DBTRAREAL", "DBTRAEOD", "DBMTMREAL");
-            TestDb.SetSwitches("SMS,NOTIFICATION", "OFF");
+            TestDb.SetSwitches("SMS, NOTIFICATION", "OFF");
             Assert.Equal(new[] { "SMS", "NOTIFICATION", "FAX" }, TestDb.Column(eBuzzCommonMethod.GetFilteredChannelMaster(dtChannels), "sChannelName"));
 
             TestDb.SetSwitches("EMAIL", "ON");
@@ -39,10 +40,10 @@ namespace eBuzzBL.Tests
         }
 
         [Fact]
-        public void ChannelFilterGivesTheTableBackWhole_WhenNoChannelIsLeft()
+        public void ChannelFilterGivesNoRows_WhenNoChannelIsLeft()
         {
             TestDb.SetSwitches("", "OFF");
-            Assert.Equal(2, eBuzzCommonMethod.GetFilteredChannelMaster(Table("sChannelName", "SMS", "DBTRAEOD")).Rows.Count);
+            Assert.Empty(eBuzzCommonMethod.GetFilteredChannelMaster(Table("sChannelName", "SMS", "DBTRAEOD")).Rows);
         }
 
         [Fact]
@@ -59,10 +60,10 @@ namespace eBuzzBL.Tests
         }
 
         [Fact]
-        public void CategoryFilterGivesTheTableBackWhole_WhenNoCategoryIsLeft()
+        public void CategoryFilterGivesNoRows_WhenNoCategoryIsLeft()
         {
             TestDb.SetSwitches("", "OFF");
-            Assert.Equal(2, eBuzzCommonMethod.GetFilteredMessageCategoryMaster(Table("sMsgCatCode", "GENERAL", "FUNDTRANS")).Rows.Count);
+            Assert.Empty(eBuzzCommonMethod.GetFilteredMessageCategoryMaster(Table("sMsgCatCode", "GENERAL", "FUNDTRANS")).Rows);
         }
     }
 }

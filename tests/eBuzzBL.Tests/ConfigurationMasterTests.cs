@@ -34,6 +34,7 @@ namespace eBuzzBL.Tests
             TestDb.SetSwitches("", "OFF");
             Assert.Equal(new[] { "LEDGER" }, TestDb.Column(Master.GetMessageCategoryMaster(TestDb.Admin, 0, 0), "sMsgCatCode"));
             Assert.Equal(0, Master.DeleteMessageCategoryMaster(TestDb.Admin, nLedgerId));
+            TestDb.SetSwitches("", "ON");
             Assert.Equal(new[] { "ORDERREAL" }, TestDb.Column(Master.GetMessageCategoryMaster(TestDb.Admin, nOrderRealId, 0), "sMsgCatCode"));
         }
 
@@ -85,7 +86,7 @@ namespace eBuzzBL.Tests
             Assert.Equal(new[] { "Hold {Symbol}", "Buy {Symbol}" }, TestDb.Column(dtFormats, "sFormatText"));
 
             TestDb.SetSwitches("", "OFF");
-            Assert.Equal(1, Master.GetMessageCategoryFormatTemplateMaster(TestDb.Admin, 0, 1).Rows.Count);
+            Assert.Empty(Master.GetMessageCategoryFormatTemplateMaster(TestDb.Admin, 0, 1).Rows);
             TestDb.Run("INSERT INTO tbl_MasterMsgCatTemplate (nMsgCatId, bActive) VALUES (@p0, 1)", AddCategory("LEDGER", false));
             Assert.Equal(new[] { "LEDGER" }, TestDb.Column(Master.GetMessageCategoryFormatTemplateMaster(TestDb.Admin, 0, 1), "sMsgCatCode"));
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Data;
 using LORVETRO.GenericBL;
 using Xunit;
@@ -64,6 +65,7 @@ namespace eBuzzBL.Tests
             Assert.NotEqual(strMasterId, Master.CreateRecoId(TestDb.Admin, null));
             Assert.Equal(strMasterId + "-1", Master.CreateRecoId(TestDb.Admin, strMasterId));
             Assert.Equal(strMasterId + "-2", Master.CreateRecoId(TestDb.Admin, strMasterId));
+            Assert.IsType<ConfigurationErrorsException>(Record.Exception(() => Master.CreateRecoId("NoSuchConnection", "")));
         }
 
         [Fact]

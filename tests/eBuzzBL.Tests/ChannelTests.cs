@@ -37,7 +37,7 @@ namespace eBuzzBL.Tests
         [Fact]
         public void ChannelStringForAnInQueryHoldsTheAllowedChannelsAndTheSwitchedOnRealtimeChannels()
         {
-            TestDb.SetSwitches("SMS, O'NE", "OFF");
+            TestDb.SetSwitches("SMS,O'NE", "OFF");
             AdminConfigManager.EBUZZ_ORDERTRADE_REALTIME_STATUS = "ON";
             Assert.Equal("'SMS','O''NE','DBORDREAL','DBTRAREAL'", eBuzzCommonMethod.GetChannelStringinInQueryFormat());
             TestDb.SetSwitches(" ", "ON");

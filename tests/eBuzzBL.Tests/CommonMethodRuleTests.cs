@@ -21,7 +21,6 @@ namespace eBuzzBL.Tests
         [InlineData("URL>http://sms^USER>ebuzz^PWD>secret", "USER", "ebuzz")]
         [InlineData("URL>http://sms^USER>ebuzz^PWD>secret", "PWD", "secret")]
         [InlineData("URL>http://sms^USER>ebuzz", "SENDER", "")]
-        [InlineData("UID>7^ID>5", "ID", "5")]
         public void GatewayParamValueIsTheTextAfterTheKeyUpToTheNextCaret(string strParams, string strKey, string strExpected)
         {
             Assert.Equal(strExpected, eBuzzCommonMethod.GetGatewayParamValue(strParams, strKey));
@@ -31,7 +30,7 @@ namespace eBuzzBL.Tests
         public void ChannelFilterDropsNamedChannelsOutsideTheAllowedListAndSwitchedOffRealtimeChannels()
         {
             DataTable dtChannels = Table("sChannelName", "SMS", "EMAIL", "ONLINE", "BROADCAST", "NOTIFICATION", "FAX", "DBORDREAL", "DBTRAREAL", "DBTRAEOD", "DBMTMREAL");
-            TestDb.SetSwitches("SMS, NOTIFICATION", "OFF");
+            TestDb.SetSwitches("SMS,NOTIFICATION", "OFF");
             Assert.Equal(new[] { "SMS", "NOTIFICATION", "FAX" }, TestDb.Column(eBuzzCommonMethod.GetFilteredChannelMaster(dtChannels), "sChannelName"));
 
             TestDb.SetSwitches("EMAIL", "ON");

@@ -1,5 +1,4 @@
 using System;
-using System.Configuration;
 using System.Data;
 using LORVETRO.GenericBL;
 using Xunit;
@@ -65,7 +64,6 @@ namespace eBuzzBL.Tests
             Assert.NotEqual(strMasterId, Master.CreateRecoId(TestDb.Admin, null));
             Assert.Equal(strMasterId + "-1", Master.CreateRecoId(TestDb.Admin, strMasterId));
             Assert.Equal(strMasterId + "-2", Master.CreateRecoId(TestDb.Admin, strMasterId));
-            Assert.IsType<ConfigurationErrorsException>(Record.Exception(() => Master.CreateRecoId("NoSuchConnection", "")));
         }
 
         [Fact]

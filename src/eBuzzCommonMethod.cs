@@ -170,68 +170,68 @@ namespace eBuzzBL
         /// </summary>
         public static DataTable GetFilteredMessageCategoryMaster(DataTable dtMessageCategoryMaster)
         {
-            List<String> mesassageCategoryList = new List<String>();
+            List<String> messageCategoryList = new List<String>();
             StringBuilder strbld = new StringBuilder();
 
             foreach (DataRow dr in dtMessageCategoryMaster.Rows)
             {
-                mesassageCategoryList.Add(dr["sMsgCatCode"].ToString());
+                messageCategoryList.Add(dr["sMsgCatCode"].ToString());
             }
 
             if (AdminConfigManager.EBUZZ_ORDERTRADE_REALTIME_STATUS == "OFF") // In this case don't show ORDERREAL and TRADEREAL
             {
-                if (mesassageCategoryList.Contains("ORDERREAL"))
+                if (messageCategoryList.Contains("ORDERREAL"))
                 {
-                    mesassageCategoryList.Remove("ORDERREAL");
+                    messageCategoryList.Remove("ORDERREAL");
                 }
-                if (mesassageCategoryList.Contains("TRADEREAL"))
+                if (messageCategoryList.Contains("TRADEREAL"))
                 {
-                    mesassageCategoryList.Remove("TRADEREAL");
+                    messageCategoryList.Remove("TRADEREAL");
                 }
             }
 
             if (AdminConfigManager.EBUZZ_CONSOLIDATED_TRADEEOD_STATUS == "OFF") // In this case don't show TRADEEOD
             {
-                if (mesassageCategoryList.Contains("TRADEEOD"))
+                if (messageCategoryList.Contains("TRADEEOD"))
                 {
-                    mesassageCategoryList.Remove("TRADEEOD");
+                    messageCategoryList.Remove("TRADEEOD");
                 }
             }
 
             if (AdminConfigManager.EBUZZ_MTM_LOSS_REALTIME_STATUS == "OFF") // In this case don't show MTMREAL
             {
-                if (mesassageCategoryList.Contains("MTMREAL"))
+                if (messageCategoryList.Contains("MTMREAL"))
                 {
-                    mesassageCategoryList.Remove("MTMREAL");
+                    messageCategoryList.Remove("MTMREAL");
                 }
             }            
             
             if (AdminConfigManager.EBUZZ_CUSTOM_MESSAGES_STATUS == "OFF") // In this case don't show GENERAL
             {
-                if (mesassageCategoryList.Contains("GENERAL"))
+                if (messageCategoryList.Contains("GENERAL"))
                 {
-                    mesassageCategoryList.Remove("GENERAL");
+                    messageCategoryList.Remove("GENERAL");
                 }
             }
 
 
             if (ConfigManager.EBUZZ_FUNDTRANSFER == "OFF")
             {
-                if (mesassageCategoryList.Contains("FUNDTRANS"))
+                if (messageCategoryList.Contains("FUNDTRANS"))
                 {
-                    mesassageCategoryList.Remove("FUNDTRANS");
+                    messageCategoryList.Remove("FUNDTRANS");
                 }
             }
 
             if (ConfigManager.EBUZZ_FUNDWITHDRAWAL == "OFF")
             {
-                if (mesassageCategoryList.Contains("FUNDWITHDR"))
+                if (messageCategoryList.Contains("FUNDWITHDR"))
                 {
-                    mesassageCategoryList.Remove("FUNDWITHDR");
+                    messageCategoryList.Remove("FUNDWITHDR");
                 }
             }
 
-            foreach (string msgCategory in mesassageCategoryList)
+            foreach (string msgCategory in messageCategoryList)
             {
                 strbld.Append("'" + msgCategory.Replace("'", "''") + "'");
                 strbld.Append(",");

@@ -362,10 +362,10 @@ namespace eBuzzBL
         }
         public static DataTable GetUpadteDealerConfig(string strAdminConnection, string DealerStatus, string DealerIds)
         {
-            DataTable eBuzzChannel = null;
+            DataTable eBuzzDealerConfig = null;
             try
             {
-                eBuzzChannel = DatabaseFactory.CreateDatabase(strAdminConnection).ExecuteDataSet("stp_GetOrderReaLDealerConfig", DealerStatus, DealerIds).Tables[0];
+                eBuzzDealerConfig = DatabaseFactory.CreateDatabase(strAdminConnection).ExecuteDataSet("stp_GetOrderReaLDealerConfig", DealerStatus, DealerIds).Tables[0];
             }
             catch (Exception err)
             {
@@ -373,7 +373,7 @@ namespace eBuzzBL
                 ErrorLog.WriteLog("Master.cs", "GetChannelMaster", GenericConfigManager.EXCEPTION_STACKTRACE_STATUS, err);
             }
 
-            return eBuzzChannel;
+            return eBuzzDealerConfig;
         }
         public static int UpdateChannelMaster(string strAdminConnection, int intChannelId, string strChannelName, string strChannelDesc, bool bInBound, bool bActive, string strModifiedBy, int intNoOfThreads)
         {
@@ -1277,10 +1277,10 @@ namespace eBuzzBL
 
         public static DataTable GetRecoDetailsForExport(string strmasterRecoFormats)
         {
-            DataTable eBuzzSummaryTemplateMaster = null;
+            DataTable eBuzzRecoDetails = null;
             try
             {
-                eBuzzSummaryTemplateMaster = DatabaseFactory.CreateDatabase(GenericConfigManager.WEBADMIN_CONN_STRING).
+                eBuzzRecoDetails = DatabaseFactory.CreateDatabase(GenericConfigManager.WEBADMIN_CONN_STRING).
 
                     ExecuteDataSet("stp_MUGetRecommendationDetails", strmasterRecoFormats).Tables[0];
             }
@@ -1288,7 +1288,7 @@ namespace eBuzzBL
             {
                 ErrorLog.WriteLog("Master.cs", "stp_MUGetRecommendationDetails", GenericConfigManager.EXCEPTION_STACKTRACE_STATUS, err);
             }
-            return eBuzzSummaryTemplateMaster;
+            return eBuzzRecoDetails;
         }
 
         #endregion
@@ -1358,17 +1358,17 @@ namespace eBuzzBL
 
         public static DataTable GetOperationTypeMaster()
         {
-            DataTable dtMessageType = null;
+            DataTable dtOperationType = null;
             try
             {
-                dtMessageType = DatabaseFactory.CreateDatabase(GenericConfigManager.WEBADMIN_CONN_STRING).ExecuteDataSet("stp_MUGetOperationTypeMaster").Tables[0];
+                dtOperationType = DatabaseFactory.CreateDatabase(GenericConfigManager.WEBADMIN_CONN_STRING).ExecuteDataSet("stp_MUGetOperationTypeMaster").Tables[0];
             }
             catch (Exception err)
             {
                 ErrorLog.WriteLog("Master.cs", "GetOperationTypeMaster", GenericConfigManager.EXCEPTION_STACKTRACE_STATUS, err);
             }
 
-            return dtMessageType;
+            return dtOperationType;
         }
 
         #endregion
